@@ -8,6 +8,7 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.PolymorphismCalculation
     private double m_aPeakAdjustmentFactor;                         // Dispensation Error Tolerance value A
     private double m_polySignalToNoiseLimit;
     private List<KeyValuePair<int, double>> m_compressionCurves;    // 4N(m) (Description Phase II) Quantified signal of an IUPAC nucleotide multiplicity m.
+    private bool m_useAlternativeHomopolymerFrequencyCalculation;
     private int m_homopolymerMultiplicity;
     private int m_nrOfInsufficientDataDispensations;
     private double m_insufficientDataWarningPercentage;
@@ -20,6 +21,7 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.PolymorphismCalculation
       {
         m_aPeakAdjustmentFactor = defaultParameters.APeakReductionFactor;
         m_polySignalToNoiseLimit = defaultParameters.PolymorphismSignalToNoiseLimit;
+        m_useAlternativeHomopolymerFrequencyCalculation = defaultParameters.UseAlternativeHomopolymerFrequencyCalculation;
         m_homopolymerMultiplicity = defaultParameters.HomopolymerMultiplicity;
         m_nrOfInsufficientDataDispensations = defaultParameters.NrOfInsufficientDataDispensations;
         m_insufficientDataWarningPercentage = defaultParameters.InsufficientDataWarningPercentage;
@@ -85,6 +87,12 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.PolymorphismCalculation
     public List<KeyValuePair<int, double>> CompressionCurves
     {
       get { return m_compressionCurves; }
+    }
+
+    public bool UseAlternativeHomopolymerFrequencyCalculation
+    {
+      get { return m_useAlternativeHomopolymerFrequencyCalculation; }
+      set { m_useAlternativeHomopolymerFrequencyCalculation = value; }
     }
 
     public int HomopolymerMultiplicity

@@ -19,6 +19,68 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.VariablePositionCalculateQual
         }
 
         /// <summary>
+        /// Checks the quality of every analyzed polymorphism that has a result: its analysis result gets the worst
+        /// quality of the checks and all their warnings.
+        /// </summary>
+        /// <param name="inData">The analyzed theoretical histogram and the measured data of the well.</param>
+        /// <param name="parameters">The limits of the checks.</param>
+        /// <returns>The theoretical histogram, its polymorphisms holding their qualities.</returns>
+        public static VariablePositionCalculateQualityResult Calculate(VariablePositionCalculateQualityInData inData,
+            VariablePositionCalculateQualityParameters parameters)
+        {
+            Structures.TheoreticalHistogram theoreticalHistogram = inData.AnalyzedTheoreticalHistogram;
+            bool[] missingPeakPositions = GetMissingPeakPositions(inData, parameters);
+            int[] dispErrorPositions = GetDispensationErrorPositions(theoreticalHistogram, inData.SignalValues, parameters);
+            Utils.Quality previousRefPatternQuality = Utils.Quality.NONE;
+
+            foreach (Structures.SequenceRegion region in theoreticalHistogram.Regions)
+            {
+                Structures.OutOfPhaseRegion polyRegion = region as Structures.OutOfPhaseRegion;
+                if (polyRegion == null)
+                {
+                    continue;
+                }
+
+                Structures.Polymorphism polyOfTheRegion = null;
+                foreach (Structures.SubSequence subSequence in polyRegion.Sequence.SubSequences)
+                {
+                    polyOfTheRegion = subSequence as Structures.Polymorphism;
+                    if (polyOfTheRegion != null)
+                    {
+                        break;
+                    }
+                }
+
+                if ((polyOfTheRegion == null) || !polyOfTheRegion.Analyze || (polyOfTheRegion.AnalysisResult == null))
+                {
+                    continue;
+                }
+
+                Structures.PolymorphismAnalysisResult analysisResult = polyOfTheRegion.AnalysisResult;
+                Utils.Quality bestNotAllowedQuality = Utils.Quality.NONE;
+                Utils.Quality surrSpfQuality;
+                Utils.Quality referencePatternScoreQuality;
+
+                CalculateTemplateSNQuality(polyOfTheRegion, theoreticalHistogram, inData.RealPeakLevel, parameters);
+                CalculateRLUQuality(polyOfTheRegion, polyRegion, parameters);
+                CalculateReferencePeaksQuality(inData, parameters, polyOfTheRegion);
+                CalculateQNormQuality(inData, parameters, polyOfTheRegion);
+                CalculateDropOffQuality(inData, parameters, polyOfTheRegion);
+                CalculateInitialSubstratePeakHeightForVarPos(inData, parameters, polyOfTheRegion);
+                CalculateOverallBaseLineDriftQualityForVarPos(inData, polyOfTheRegion, polyRegion, parameters);
+                CalculateWidePeaksQuality(polyOfTheRegion, inData.PeakWidths, inData.QualityPeaks, parameters);
+                CalculatePreceedingPeaksQuality(inData, polyOfTheRegion, polyRegion, dispErrorPositions, missingPeakPositions, parameters);
+                CalculateQualityWindowQuality(inData, polyOfTheRegion, polyRegion, missingPeakPositions, ref bestNotAllowedQuality, previousRefPatternQuality,
+                    parameters, out surrSpfQuality, out referencePatternScoreQuality);
+                CalculatePolymorphismSpf(polyOfTheRegion, analysisResult, polyRegion, analysisResult.ResultCombination,
+                    analysisResult.NormalizedResultCombination, inData.SignalValues, ref bestNotAllowedQuality, parameters);
+                previousRefPatternQuality = referencePatternScoreQuality;
+            }
+
+            return new VariablePositionCalculateQualityResult(theoreticalHistogram);
+        }
+
+        /// <summary>
         /// Calculate quality for the peak widths.
         /// </summary>
         public static void CalculateWidePeaksQuality(Structures.Polymorphism polyOfTheRegion, Structures.Histogram peakWidths, bool[] qualityPeaks, VariablePositionCalculateQualityParameters parameters)

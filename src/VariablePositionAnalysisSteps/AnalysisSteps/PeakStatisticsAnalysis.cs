@@ -45,7 +45,7 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.PeakStatistics
 			bool[] plusHasAPosition = GetPlusShiftPosition(signalValues, idealTheoreticalHistogram);
 
 			string path = Directory.GetCurrentDirectory();
-			string completePath = path + "\\homopolymerStatistics.txt";
+			string completePath = Path.Combine(path, "homopolymerStatistics.txt");
 
 			FileStream fs = new FileStream(completePath, FileMode.Append, FileAccess.Write);
 			StreamWriter sw = new StreamWriter(fs);
@@ -115,7 +115,7 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.PeakStatistics
 			bool[] plusHasAPosition = GetPlusShiftPosition(signalValues, idealTheoreticalHistogram);
 
 			string path = Directory.GetCurrentDirectory();
-			string completePath = path + "\\singlePeakStatistics.txt";
+			string completePath = Path.Combine(path, "singlePeakStatistics.txt");
 
 			FileStream fs = new FileStream(completePath, FileMode.Append, FileAccess.Write);
 			StreamWriter sw = new StreamWriter(fs);
@@ -164,7 +164,7 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.PeakStatistics
 
 						for (int j = i + 1; j < signalValues.Length; j++)
 						{
-							if (idealTheoreticalHistogram[i].GetMinMaxIdealIntensity().Value2 > 0)
+							if (idealTheoreticalHistogram[j].GetMinMaxIdealIntensity().Value2 > 0)
 							{
 								if (signalValues.GetDispensation(j) == baseBefore)
 								{

@@ -5,8 +5,6 @@ using Sellezo.PyroSmart.Analysis.AnalysisSteps.DetermineUseOfPeaks;
 using Sellezo.PyroSmart.Analysis.AnalysisSteps.CreateTheoreticalHistogram;
 using Sellezo.PyroSmart.Exceptions;
 using Sellezo.PyroSmart.Analysis.AnalysisSteps.ParseSequence;
-using Sellezo.PyroSmart.MatlabWrapper;
-using Sellezo.PyroSmart.Analysis.AnalysisSteps.CreateExperimentalHistogram;
 using Sellezo.PyroSmart.Analysis.AnalysisSteps.DispensationOrderGeneration;
 
 namespace Sellezo.PyroSmart.Analysis.AnalysisSteps
@@ -17,7 +15,7 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps
     /// </summary>
 
     [SettingsGroupNameAttribute("VarPosUserScopedDispensationSpecificParameters"), SettingsProvider(typeof(LocalFileSettingsProvider))]
-    public class VarPosUserScopedDispensationSpecificParameters : ApplicationSettingsBase
+    public class VarPosUserScopedDispensationSpecificParameters : ApplicationSettingsBase, IDispensationOrderGenerationDefaultParameterProvider
     {
         #region Singleton Pattern
         private static object _syncObject = new object();
@@ -111,6 +109,111 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps
             set
             {
                 this["MaximalNumberOfTrailingConstantPeaks"] = value;
+            }
+        }
+
+        // Highest multiplicity of a peak that counts as a reference peak.
+        [DefaultSettingValueAttribute("2")]
+        [UserScopedSettingAttribute()]
+        public int MaxReferencePeakMultiplicity
+        {
+            get
+            {
+                return ((int)(this["MaxReferencePeakMultiplicity"]));
+            }
+            set
+            {
+                this["MaxReferencePeakMultiplicity"] = value;
+            }
+        }
+
+        // Multiplicity from which a homopolymer is dispensed twice.
+        [DefaultSettingValueAttribute("5")]
+        [UserScopedSettingAttribute()]
+        public int MinPeakMultiplicityForDoubleDispensation
+        {
+            get
+            {
+                return ((int)(this["MinPeakMultiplicityForDoubleDispensation"]));
+            }
+            set
+            {
+                this["MinPeakMultiplicityForDoubleDispensation"] = value;
+            }
+        }
+
+        // Most alleles that may be out of phase at the same time.
+        [DefaultSettingValueAttribute("4")]
+        [UserScopedSettingAttribute()]
+        public int MaxNrOfOutOfPhaseAlleles
+        {
+            get
+            {
+                return ((int)(this["MaxNrOfOutOfPhaseAlleles"]));
+            }
+            set
+            {
+                this["MaxNrOfOutOfPhaseAlleles"] = value;
+            }
+        }
+
+        // Dispensation order length from which a warning is given.
+        [DefaultSettingValueAttribute("40")]
+        [UserScopedSettingAttribute()]
+        public int DispensationOrderLengthWarningLimit
+        {
+            get
+            {
+                return ((int)(this["DispensationOrderLengthWarningLimit"]));
+            }
+            set
+            {
+                this["DispensationOrderLengthWarningLimit"] = value;
+            }
+        }
+
+        // Length of an out-of-phase stretch from which a warning is given.
+        [DefaultSettingValueAttribute("6")]
+        [UserScopedSettingAttribute()]
+        public int LongOutOfPhaseStretchLimit
+        {
+            get
+            {
+                return ((int)(this["LongOutOfPhaseStretchLimit"]));
+            }
+            set
+            {
+                this["LongOutOfPhaseStretchLimit"] = value;
+            }
+        }
+
+        // Number of differing dispensations from which a long in-del stops the generation early.
+        [DefaultSettingValueAttribute("5")]
+        [UserScopedSettingAttribute()]
+        public int NrOfUniqueDispensationInLongInDels
+        {
+            get
+            {
+                return ((int)(this["NrOfUniqueDispensationInLongInDels"]));
+            }
+            set
+            {
+                this["NrOfUniqueDispensationInLongInDels"] = value;
+            }
+        }
+
+        // Number of variable dispensations of an in-del from which a warning is given.
+        [DefaultSettingValueAttribute("4")]
+        [UserScopedSettingAttribute()]
+        public int InDelHomopolymerWarningLimit
+        {
+            get
+            {
+                return ((int)(this["InDelHomopolymerWarningLimit"]));
+            }
+            set
+            {
+                this["InDelHomopolymerWarningLimit"] = value;
             }
         }
     }

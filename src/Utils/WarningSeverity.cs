@@ -1,0 +1,11 @@
+namespace Sellezo.PyroSmart.Utils
+{
+    /// <summary>
+    /// Severity of an analysis warning.
+    /// </summary>
+    public enum WarningSeverity
+    {
+        Information,
+        Warning
+    }
+}

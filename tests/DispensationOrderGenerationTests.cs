@@ -1,0 +1,83 @@
+using System.Linq;
+using Sellezo.PyroSmart.Analysis.AnalysisSteps;
+using Sellezo.PyroSmart.Analysis.AnalysisSteps.DispensationOrderGeneration;
+using Sellezo.PyroSmart.Analysis.AnalysisSteps.Properties;
+using Sellezo.PyroSmart.Analysis.Structures;
+using Xunit;
+
+namespace Sellezo.PyroSmart.Analysis.Tests
+{
+    public class DispensationOrderGenerationTests
+    {
+        private static readonly DispensationOrderGenerationParameters Parameters = new DispensationOrderGenerationParameters(VarPosUserScopedDispensationSpecificParameters.Value);
+
+        private static DispensationOrderGenerationResult Generate(Sequence sequence)
+        {
+            return VariablePositionDispensationOrderGenerationAnalysis.Calculate(new DispensationOrderGenerationInData(sequence), Parameters);
+        }
+
+        /// <summary>
+        /// The order starts with a blank and reads every polymorphism in an out-of-phase region with a variable peak:
+        /// a SNP, an in-del, two SNPs, alleles that begin alike (out of phase once the common base is read) and an
+        /// in-del at the start (alleles out of phase before the first dispensation).
+        /// </summary>
+        [Theory]
+        [InlineData("ACGTAC/TGATCAGT")]
+        [InlineData("CTAGC[TA/-]GGACTTGCA")]
+        [InlineData("ACGTTGCA/GTCAGTTCAGACGTTGAC/TAGCATG")]
+        [InlineData("AC[CT/CA]GTCAGT")]
+        [InlineData("[-/A]CGTCAGT")]
+        public void OrderReadsEveryPolymorphismAfterABlank(string text)
+        {
+            var sequence = new Sequence(text);
+
+            var result = Generate(sequence);
+
+            Assert.Empty(result.DispensationGeneretionMessages);
+            var histogram = new TheoreticalHistogram(sequence, result.DispensationOrder);
+            Assert.Equal(0, histogram[0].GetMinMaxIdealIntensity().Value2);
+            foreach (var polymorphism in sequence.SubSequences.OfType<Polymorphism>())
+            {
+                Assert.Contains(histogram.Regions.OfType<OutOfPhaseRegion>(), region => region.Sequence.SubSequences.Contains(polymorphism) && region.Any(dispensation => !dispensation.IsConstantPeak()));
+            }
+        }
+
+        /// <summary>
+        /// A run as long as MinPeakMultiplicityForDoubleDispensation is dispensed twice, a shorter one once.
+        /// </summary>
+        [Theory]
+        [InlineData(0, true)]
+        [InlineData(-1, false)]
+        public void LongRunIsDispensedTwice(int lengthOffset, bool twice)
+        {
+            var run = new string('G', Parameters.MinPeakMultiplicityForDoubleDispensation + lengthOffset);
+
+            var result = Generate(new Sequence("ACT" + run + "AC/TGACTGCATC"));
+
+            Assert.Equal(twice, result.DispensationOrder.Contains("GG"));
+        }
+
+        [Fact]
+        public void TooManyOutOfPhaseAllelesGiveAnError()
+        {
+            var alleles = Enumerable.Range(1, Parameters.MaxNrOfOutOfPhaseAlleles + 1).Select(n => new string('T', n) + "G");
+
+            var result = Generate(new Sequence("ACG[" + string.Join("/", alleles) + "]CAGTCA"));
+
+            Assert.Contains(AnalysisWarningMessages.OutOfPhaseDispOrderError, result.DispensationGeneretionMessages);
+        }
+
+        [Theory]
+        [InlineData("TACGTGACTGAT", true)]
+        [InlineData("TACGT", false)]
+        public void ValidationRefusesTooFewReferencePeaks(string dispensationOrder, bool valid)
+        {
+            ConstraintError error;
+
+            var isValid = new VariablePositionDispensationOrderGenerationAnalysis().ValidateDispOrder("ACGTAC/TGATCAGT", dispensationOrder, Parameters, out error);
+
+            Assert.Equal(valid, isValid);
+            Assert.Equal(valid ? null : AnalysisWarningMessages.RefPeaksConstraintError, error == null ? null : error.Message);
+        }
+    }
+}
