@@ -168,9 +168,29 @@ namespace Sellezo.PyroSmart.Example
 
             Console.WriteLine("Template scale factor: " + scale.TemplateScaleFactor.ToString("0.00", CultureInfo.InvariantCulture));
             Quality totalQuality = Quality.NONE;
-            foreach (SubSequence subSequence in analyzed.Regions)
+            foreach (SubSequence subSequence in sequence.SubSequences)
             {
-                // TODO: print each analyzed polymorphism's frequencies, quality and warnings
+                Polymorphism polymorphism = subSequence as Polymorphism;
+                if (polymorphism == null || polymorphism.AnalysisResult == null)
+                {
+                    continue;
+                }
+
+                string[] alleles = new string[polymorphism.Alleles.Count];
+                polymorphism.Alleles.CopyTo(alleles, 0);
+                Console.WriteLine("Polymorphism [" + string.Join("/", Array.ConvertAll(alleles, allele => allele.Length > 0 ? allele : "-")) + "]");
+                foreach (KeyValuePair<string, double> frequency in polymorphism.AnalysisResult.Frequencies)
+                {
+                    Console.WriteLine("  " + (frequency.Key.Length > 0 ? frequency.Key : "-") + ": " + frequency.Value.ToString("0.00", CultureInfo.InvariantCulture));
+                }
+
+                AnalysisQuality quality = polymorphism.AnalysisResult.Quality;
+                Console.WriteLine("  quality: " + quality.Quality);
+                foreach (Warning warning in quality.Warnings)
+                {
+                    Console.WriteLine("  " + warning.Message);
+                }
+                totalQuality = quality.Quality > totalQuality ? quality.Quality : totalQuality;
             }
 
             PeakStatisticsAnalysis.Calculate(new PeakStatisticsInData(theoretical, totalQuality, well),

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using Sellezo.PyroSmart.Analysis.AnalysisSteps.Properties;
 using Sellezo.PyroSmart.Exceptions;
 
 namespace Sellezo.PyroSmart.Analysis.Structures
@@ -42,7 +43,7 @@ namespace Sellezo.PyroSmart.Analysis.Structures
                 {
                     if (i == 0 || Bases.IndexOf(notation[i - 1]) < 0 || i + 1 == notation.Length || Bases.IndexOf(notation[i + 1]) < 0)
                     {
-                        throw new AnalysisException(string.Format("The '/' at position {0} of the sequence has nothing to join.", i + 1));
+                        throw new AnalysisException(string.Format(ExceptionMessages.SequenceNothingToJoin, i + 1));
                     }
                     if (bareAlleles == null)
                     {
@@ -204,7 +205,7 @@ namespace Sellezo.PyroSmart.Analysis.Structures
 
         private static AnalysisException BadCharacter(char character, int index)
         {
-            return new AnalysisException(string.Format("The character '{0}' at position {1} of the sequence is not allowed.", character, index + 1));
+            return new AnalysisException(string.Format(ExceptionMessages.SequenceBadCharacter, character, index + 1));
         }
 
         private void AddConservedSequence(StringBuilder conserved)
@@ -249,7 +250,7 @@ namespace Sellezo.PyroSmart.Analysis.Structures
                     if (allele.Length == 0 && !empty)
                     {
                         int slash = c == '/' ? i : i - 1;
-                        throw new AnalysisException(string.Format("The '/' at position {0} of the sequence has nothing to join.", slash + 1));
+                        throw new AnalysisException(string.Format(ExceptionMessages.SequenceNothingToJoin, slash + 1));
                     }
                     sameLength &= alleles.Count == 0 || alleles[0].Length == allele.Length;
                     alleles.Add(allele.ToString());
@@ -274,7 +275,7 @@ namespace Sellezo.PyroSmart.Analysis.Structures
                     throw BadCharacter(c, i);
                 }
             }
-            throw new AnalysisException(string.Format("The bracket at position {0} of the sequence is not closed.", start + 1));
+            throw new AnalysisException(string.Format(ExceptionMessages.SequenceBracketNotClosed, start + 1));
         }
     }
 }

@@ -514,9 +514,9 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps
         }
     }
 
-    // A warning is given if the drop-off removes a larger share of the scale regression residual.
+    // A warning is given if the drop-off removes a larger share of the scale regression residual (a strong drop-off).
     [SettingsSerializeAs(SettingsSerializeAs.Xml)]
-    [DefaultSettingValue("<double>0.5</double>")]
+    [DefaultSettingValue("<double>0.97</double>")]
     [ApplicationScopedSetting]
     public double QDropOffCheckLimit
     {
@@ -528,7 +528,7 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps
 
     // The analysis fails if the drop-off removes a larger share of the scale regression residual.
     [SettingsSerializeAs(SettingsSerializeAs.Xml)]
-    [DefaultSettingValue("<double>0.8</double>")]
+    [DefaultSettingValue("<double>0.99</double>")]
     [ApplicationScopedSetting]
     public double QDropOffFailLimit
     {

@@ -70,5 +70,23 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.Properties {
                 return ResourceManager.GetString("ScalePeakLengthNotMatching", resourceCulture);
             }
         }
+        
+        internal static string SequenceBadCharacter {
+            get {
+                return ResourceManager.GetString("SequenceBadCharacter", resourceCulture);
+            }
+        }
+        
+        internal static string SequenceNothingToJoin {
+            get {
+                return ResourceManager.GetString("SequenceNothingToJoin", resourceCulture);
+            }
+        }
+        
+        internal static string SequenceBracketNotClosed {
+            get {
+                return ResourceManager.GetString("SequenceBracketNotClosed", resourceCulture);
+            }
+        }
     }
 }
