@@ -57,6 +57,36 @@ namespace Sellezo.PyroSmart.Analysis.Tests
             Assert.Equal(twice, result.DispensationOrder.Contains("GG"));
         }
 
+        /// <summary>
+        /// The order stops once MaximalNumberOfTrailingReferencePeaks reference peaks follow the last polymorphism; a
+        /// longer run there is no reference peak.
+        /// </summary>
+        [Fact]
+        public void OrderStopsAfterTheTrailingReferencePeaks()
+        {
+            var sequence = new Sequence("TCAGC/TGAAATCGACTGA");
+
+            var histogram = new TheoreticalHistogram(sequence, Generate(sequence).DispensationOrder);
+
+            var trailing = histogram.Regions.Last().Count(dispensation => dispensation.GetIdealIntensity() > 0 && dispensation.GetIdealIntensity() <= Parameters.MaxReferencePeakMultiplicity);
+            Assert.Equal(Parameters.MaximalNumberOfTrailingReferencePeaks, trailing);
+        }
+
+        /// <summary>
+        /// A long in-del stops the order early, inside the in-del, only when another polymorphism follows it; alone
+        /// it is read to its end and past.
+        /// </summary>
+        [Theory]
+        [InlineData("ACGTCAGT[GATTACAGGTCCA/-]TTGACGTCAGTCA", true)]
+        [InlineData("ACGTCAGT[GATTACAGGTCCA/-]TTGACGTCAGTCA[C/T]GATCAGT", false)]
+        public void LongInDelStopsEarlyOnlyBeforeAnotherPolymorphism(string text, bool readsPastTheInDel)
+        {
+            var order = Generate(new Sequence(text)).DispensationOrder;
+
+            var basesRead = new TheoreticalAlternative(order, new Sequence(text).ToString()).GetPeakSum();
+            Assert.Equal(readsPastTheInDel, basesRead > "ACGTCAGTGATTACAGGTCCA".Length);
+        }
+
         [Fact]
         public void TooManyOutOfPhaseAllelesGiveAnError()
         {

@@ -147,7 +147,7 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.DispensationOrderGeneration
                         {
                             if (!same)
                             {
-                                if (nrOfIncorporatedAlleles > 0 && nrOfIncorporatedAlleles <= parameters.MaxReferencePeakMultiplicity)
+                                if (nrOfIncorporatedAlleles > 0 && nrOfIncorporatedAlleles <= parameters.MaxReferencePeakMultiplicity && alleleCombinations.LastInPhasePosition.SubSequenceIndex > lastNonFixedPosition)
                                 {
                                     nrOfTrailingDisps++;
                                 }
@@ -155,13 +155,13 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.DispensationOrderGeneration
                                 if (lastInPhasePosition.SubSequenceIndex > lastNonFixedPosition)
                                 {
                                     nrOfIncorporatedBases++;
-                                    if (CheckStopConditions(cleanSequence, dispensationOrder, nrOfIncorporatedBases, nrOfIncorporatedAlleles, parameters))
+                                    if (CheckStopConditions(cleanSequence, dispensationOrder, nrOfTrailingDisps, nrOfIncorporatedAlleles, parameters))
                                     {
                                         break;
                                     }
                                 }
                             }
-                            else if (CheckStopConditions(cleanSequence, dispensationOrder, nrOfIncorporatedBases, nrOfIncorporatedAlleles, parameters))
+                            else if (CheckStopConditions(cleanSequence, dispensationOrder, nrOfTrailingDisps, nrOfIncorporatedAlleles, parameters))
                             {
                                 break;
                             }
@@ -252,7 +252,7 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.DispensationOrderGeneration
                     if(sequenceToAnalyze.SubSequences[i] is Polymorphism)
                     {
                         firstIndelIndex = firstIndelIndex == -1 ? i : firstIndelIndex;
-                        secondIndelIndex = firstIndelIndex != -1 && secondIndelIndex == -1 ? i : -1;
+                        secondIndelIndex = firstIndelIndex != i && secondIndelIndex == -1 ? i : secondIndelIndex;
                     }
                     i++;
                 }
