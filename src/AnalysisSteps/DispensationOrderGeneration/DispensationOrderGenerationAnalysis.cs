@@ -121,7 +121,6 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.DispensationOrderGeneration
                     var earlyStop = false;
                     var nrOfIncorporatedAlleles = 0;
                     var firstRound = true;
-                    var nrOfIncorporatedBases = 0;
                     var nrOfTrailingDisps = 0;
                     var proceed = true;
                     var same = false;
@@ -147,14 +146,13 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.DispensationOrderGeneration
                         {
                             if (!same)
                             {
-                                if (nrOfIncorporatedAlleles > 0 && nrOfIncorporatedAlleles <= parameters.MaxReferencePeakMultiplicity && alleleCombinations.LastInPhasePosition.SubSequenceIndex > lastNonFixedPosition)
-                                {
-                                    nrOfTrailingDisps++;
-                                }
                                 var lastInPhasePosition = alleleCombinations.LastInPhasePosition;
                                 if (lastInPhasePosition.SubSequenceIndex > lastNonFixedPosition)
                                 {
-                                    nrOfIncorporatedBases++;
+                                    if (nrOfIncorporatedAlleles > 0 && nrOfIncorporatedAlleles <= parameters.MaxReferencePeakMultiplicity)
+                                    {
+                                        nrOfTrailingDisps++;
+                                    }
                                     if (CheckStopConditions(cleanSequence, dispensationOrder, nrOfTrailingDisps, nrOfIncorporatedAlleles, parameters))
                                     {
                                         break;
