@@ -51,9 +51,8 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.ComputeScaleAndDropOff
             List<double> measuredValueList = new List<double>();
 
             // Loop through all sequence regions
-            foreach (SubSequence subSequence in inData.TheoreticalHistogram.Regions)
+            foreach (SequenceRegion sr in inData.TheoreticalHistogram.Regions)
             {
-                SequenceRegion sr = (SequenceRegion)subSequence;
                 if (sr is ConstantSumRegion)
                 {
                     // Initialize to true, will be AND-ed to the Polymorphism Analyze flag below
@@ -153,29 +152,27 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.ComputeScaleAndDropOff
         {
             IntPtr status = IntPtr.Zero;
             IntPtr scaleFactor = IntPtr.Zero;
-            IntPtr dropOff1 = IntPtr.Zero;
-            IntPtr dropOff2 = IntPtr.Zero;
-            IntPtr vectorScaleFactors = IntPtr.Zero;
-            IntPtr outputStatus = IntPtr.Zero;
-            IntPtr outputInfo = IntPtr.Zero;
+            IntPtr qualityOfRegression = IntPtr.Zero;
+            IntPtr conditionNumber = IntPtr.Zero;
+            IntPtr vectorDropOff = IntPtr.Zero;
+            IntPtr marginalDropOffDecrease = IntPtr.Zero;
+            IntPtr estimatedNormAmp = IntPtr.Zero;
             IntPtr vectorTheoreticalValues = IntPtr.Zero;
             IntPtr vectorTheoreticalPeakSums = IntPtr.Zero;
             IntPtr vectorMeasuredPeakSums = IntPtr.Zero;
             IntPtr vectorPeakSumIndexes = IntPtr.Zero;
             IntPtr vectorMeasuredValues = IntPtr.Zero;
             IntPtr vectorUsedAsScalePeaks = IntPtr.Zero;
-            IntPtr theoreticalHistogramLength = IntPtr.Zero;
+            IntPtr nrOfTemplates = IntPtr.Zero;
             IntPtr peakSumLength = IntPtr.Zero;
             IntPtr measurementLength = IntPtr.Zero;
             IntPtr inDispOrderLength = IntPtr.Zero;
             IntPtr inRealPeakLevel = IntPtr.Zero;
-            double dStatus;
-            double mlfCalcScaleFac;
-            double mlfCalcDropOff1;
-            double mlfCalcDropOff2;
-            Histogram resultHist;
+            double resultMarginalDropOffDecrease;
+            double resultConditionNumber;
+            Histogram resultDropOff;
             double resultScaleFactor;
-            double resultDropOff1;
+            double resultQualityOfRegression;
             Structures.TheoreticalHistogram theoreticalHistogramResult;
 
             NativeMethods.MatlabComputeScaleAndDropOffInitialize();
@@ -196,14 +193,14 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.ComputeScaleAndDropOff
                     vectorUsedAsScalePeaks = CMatlabWrapper.IntegerArrayToMxVector(usedAsScalePeaks);
 
                     peakSumLength = CMatlabWrapper.IntegerToMxScalar(peakSumIndexes.Length);
-                    theoreticalHistogramLength = CMatlabWrapper.IntegerToMxScalar(1);
+                    nrOfTemplates = CMatlabWrapper.IntegerToMxScalar(1);
                     measurementLength = CMatlabWrapper.IntegerToMxScalar(measuredValues.Length);
                     inDispOrderLength = CMatlabWrapper.IntegerToMxScalar(dispensationOrder.Length);
                     inRealPeakLevel = CMatlabWrapper.DoubleToMxScalar(realPeakLevel);
 
                     // Call native
-                    status = NativeMethods.mlfCalcScaleAndDropOff(ref scaleFactor, ref dropOff1, ref dropOff2, ref vectorScaleFactors, ref outputStatus, ref outputInfo,
-                        vectorTheoreticalValues, vectorTheoreticalPeakSums, vectorMeasuredPeakSums, vectorPeakSumIndexes, vectorMeasuredValues, vectorUsedAsScalePeaks, peakSumLength, theoreticalHistogramLength, measurementLength, inDispOrderLength, inRealPeakLevel);
+                    status = NativeMethods.mlfCalcScaleAndDropOff(ref scaleFactor, ref qualityOfRegression, ref conditionNumber, ref vectorDropOff, ref marginalDropOffDecrease, ref estimatedNormAmp,
+                        vectorTheoreticalValues, vectorTheoreticalPeakSums, vectorMeasuredPeakSums, vectorPeakSumIndexes, vectorMeasuredValues, vectorUsedAsScalePeaks, peakSumLength, nrOfTemplates, measurementLength, inDispOrderLength, inRealPeakLevel);
 
                     // Verify status
                     if (CMatlabWrapper.MxScalarToDouble(status) != 0) // Checking for the return status from the .NET Component
@@ -211,19 +208,17 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.ComputeScaleAndDropOff
                         throw new AnalysisException(ExceptionMessages.MatlabExceptionInCompScaleAndDropoff);
                     }
 
-                    mlfCalcScaleFac = CMatlabWrapper.MxScalarToDouble(scaleFactor);
-                    mlfCalcDropOff1 = CMatlabWrapper.MxScalarToDouble(dropOff1);
-                    mlfCalcDropOff2 = CMatlabWrapper.MxScalarToDouble(dropOff2);
-                    resultHist = new Histogram(CMatlabWrapper.MxVectorToDoubleArray(vectorScaleFactors), dispensationOrder);
+                    resultConditionNumber = CMatlabWrapper.MxScalarToDouble(conditionNumber);
+                    resultDropOff = new Histogram(CMatlabWrapper.MxVectorToDoubleArray(vectorDropOff), dispensationOrder);
                     resultScaleFactor = CMatlabWrapper.MxScalarToDouble(scaleFactor);
-                    resultDropOff1 = CMatlabWrapper.MxScalarToDouble(dropOff1);
-                    dStatus = CMatlabWrapper.MxScalarToDouble(outputStatus);
+                    resultQualityOfRegression = CMatlabWrapper.MxScalarToDouble(qualityOfRegression);
+                    resultMarginalDropOffDecrease = CMatlabWrapper.MxScalarToDouble(marginalDropOffDecrease);
 
-                    if (theoreticalHistogramInput.Length == resultHist.Length)
+                    if (theoreticalHistogramInput.Length == resultDropOff.Length)
                     {
                         // Fill the theoretical histogram with the result scale factors
                         for (int i = 0; i < theoreticalHistogramInput.Length; i++)
-                            theoreticalHistogramInput[i].SetScaleFactor(resultScaleFactor * resultHist[i]);
+                            theoreticalHistogramInput[i].SetScaleFactor(resultScaleFactor * resultDropOff[i]);
                         theoreticalHistogramInput.TemplateScaleFactor = resultScaleFactor;
                     }
                     else
@@ -233,7 +228,7 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.ComputeScaleAndDropOff
 
                     theoreticalHistogramResult = (Structures.TheoreticalHistogram)theoreticalHistogramInput.Clone();
 
-                    return new ComputeScaleAndDropOffResult(theoreticalHistogramResult, resultScaleFactor, resultDropOff1, mlfCalcDropOff2, resultHist, dStatus);
+                    return new ComputeScaleAndDropOffResult(theoreticalHistogramResult, resultScaleFactor, resultQualityOfRegression, resultConditionNumber, resultDropOff, resultMarginalDropOffDecrease);
                 }
                 catch (AnalysisException ex)
                 {
@@ -252,16 +247,16 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.ComputeScaleAndDropOff
                     CMatlabWrapper.Destroy(vectorMeasuredValues);
                     CMatlabWrapper.Destroy(vectorUsedAsScalePeaks);
                     CMatlabWrapper.Destroy(peakSumLength);
-                    CMatlabWrapper.Destroy(theoreticalHistogramLength);
+                    CMatlabWrapper.Destroy(nrOfTemplates);
                     CMatlabWrapper.Destroy(measurementLength);
                     CMatlabWrapper.Destroy(inDispOrderLength);
                     CMatlabWrapper.Destroy(inRealPeakLevel);
                     CMatlabWrapper.Destroy(scaleFactor);
-                    CMatlabWrapper.Destroy(dropOff1);
-                    CMatlabWrapper.Destroy(dropOff2);
-                    CMatlabWrapper.Destroy(vectorScaleFactors);
-                    CMatlabWrapper.Destroy(outputStatus);
-                    CMatlabWrapper.Destroy(outputInfo);
+                    CMatlabWrapper.Destroy(qualityOfRegression);
+                    CMatlabWrapper.Destroy(conditionNumber);
+                    CMatlabWrapper.Destroy(vectorDropOff);
+                    CMatlabWrapper.Destroy(marginalDropOffDecrease);
+                    CMatlabWrapper.Destroy(estimatedNormAmp);
 
                     NativeMethods.MatlabComputeScaleAndDropOffTerminate();
                 }
