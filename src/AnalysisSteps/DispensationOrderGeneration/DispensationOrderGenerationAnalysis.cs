@@ -423,10 +423,10 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.DispensationOrderGeneration
             {
                 if (allele.Position <= furthestAllele.Position || furthestAllele.Sequence.ToString() == string.Empty)
                 {
-                    var nextNextPosition = allele.Sequence.GetNextPosition(allele.Position);
-                    if (nextNextPosition != null)
+                    var nextPosition = allele.Sequence.GetNextPosition(allele.Position);
+                    if (nextPosition != null)
                     {
-                        var nextNucleotide = allele.Sequence[nextNextPosition];
+                        var nextNucleotide = allele.Sequence[nextPosition];
                         if (allele.Position == furthestAllele.Position)
                         {
                             var dispensationThatGeneratesShortestIncorpSoFar = '\0';
@@ -579,7 +579,6 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.DispensationOrderGeneration
                         if (sequenceToanalyze.SubSequences.Count > 0 && sequenceToanalyze.SubSequences[0] is Polymorphism)
                         {
                             // We make the first base in the sequence a potential blank, since the previous position is a empty.
-                            var firstPolymorphism = (Polymorphism)sequenceToanalyze.SubSequences[0];
                             var nextBlankBases = sequenceToanalyze.GetNextNucleotidesInAllAlleles(new SequencePosition(-1, -1));
                             var blank = GenerateBlankDispensation(previousBlankBases, nextBlankBases, allBasesUsedAsBlanks, ref preferredOrder);
                             if (blank != '\0')
@@ -654,40 +653,37 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.DispensationOrderGeneration
             }
 
             // &#2211;xi is prefered above all else, and then &#2211;mi
-            var nextBlanketDispensation = '\0';
-            foreach (var blanketDispensation in preferredBlanks)
+            var nextBlank = '\0';
+            foreach (var blank in preferredBlanks)
             {
-                var blankIsBlank = blanketDispensation;
-                if (TestDispensation(blankIsBlank, notAllowed))
+                if (TestDispensation(blank, notAllowed))
                 {
-                    nextBlanketDispensation = blankIsBlank;
+                    nextBlank = blank;
                     break;
                 }
             }
 
             // If preference is not found above we try &#2211;mi because then no other polymorphism is stuck between the two
             // blanks, and that will help iterative refinements algorithms to be able to give better dispensation orders.
-            if (nextBlanketDispensation == '\0')
+            if (nextBlank == '\0')
             {
-                foreach (var blanketDispensation in preferredBlanks)
+                foreach (var blank in preferredBlanks)
                 {
-                    var blankIsBlank = blanketDispensation;
-                    if (TestDispensation(blankIsBlank, notAllowedNext))
+                    if (TestDispensation(blank, notAllowedNext))
                     {
-                        nextBlanketDispensation = blankIsBlank;
+                        nextBlank = blank;
                         break;
                     }
                 }
             }
 
-            if (nextBlanketDispensation == '\0')
+            if (nextBlank == '\0')
             {
-                foreach (var blanketDispensation in preferredBlanks)
+                foreach (var blank in preferredBlanks)
                 {
-                    var blankIsBlank = blanketDispensation;
-                    if (TestDispensation(blankIsBlank, notAllowedPrevious))
+                    if (TestDispensation(blank, notAllowedPrevious))
                     {
-                        nextBlanketDispensation = blankIsBlank;
+                        nextBlank = blank;
                         break;
                     }
                 }
@@ -695,13 +691,13 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.DispensationOrderGeneration
 
             // We put the disp letter to the end of the preference list to prevent it from being used often
             // for a while.
-            if (nextBlanketDispensation != 0 && preferredBlanks.Contains(nextBlanketDispensation.ToString()))
+            if (nextBlank != 0 && preferredBlanks.Contains(nextBlank.ToString()))
             {
-                preferredBlanks = preferredBlanks.Replace(nextBlanketDispensation.ToString(), string.Empty);
-                preferredBlanks += nextBlanketDispensation;
+                preferredBlanks = preferredBlanks.Replace(nextBlank.ToString(), string.Empty);
+                preferredBlanks += nextBlank;
             }
 
-            return nextBlanketDispensation;
+            return nextBlank;
         }
 
         /// <summary>
