@@ -5,7 +5,7 @@ using System.Text;
 namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.VariablePositionCalculateQuality
 {
     /// <summary>
-    /// A10.5.1.1 Variable Position calculate quality analysis
+    /// Variable Position calculate quality analysis
     /// </summary>
     public class VariablePositionCalculateQualityAnalysis : CalculateQuality.CalculateQualityAnalysis
     {
@@ -333,7 +333,7 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.VariablePositionCalculateQual
 
             int idxInfo;
             double normalizedIntensityDifference;
-            double nextFrequentySPFName;
+            double referencePatternScoreTerm;
             int nrOfSeriousSurrSpf = 0;
             List<Structures.SequenceDispensation> surrardingSPFs = snpRegion.GetQualityWindowPeaks(inData.QualityPeaks,
                 parameters.NrOfIncludedQualityPeaksAfterVariableRegion, parameters.MinimumNumberOfPeaksInWindow);
@@ -362,19 +362,19 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.VariablePositionCalculateQual
                     Utils.Quality toBeUsed = CheckAndSetDispensationWarnings(surrSpfLimits.Value1, surrSpfLimits.Value2, idxInfo,
                         normalizedPeakDiffSurroundingSPF, checkSurroundingsSpfs, failSurroundingSpfs, ref nrOfSurroundingSpfCheckIdxs, ref nrOfSurroundingSpfFailIdxs, true);
 
-                    nextFrequentySPFName = Math.Pow(normalizedIntensityDifference / Math.Max(1, surrSPF.GetIdealIntensity()), 2);
+                    referencePatternScoreTerm = Math.Pow(normalizedIntensityDifference / Math.Max(1, surrSPF.GetIdealIntensity()), 2);
                     if ((normalizedPeakDiffSurroundingSPF >= surrSpfLimits.Value1) || (surrSPF.GetIdealIntensity() != 0))
                     {
                         if (normalizedPeakDiffSurroundingSPF < surrSpfLimits.Value1)
                         {
-                            referencePatternScoreExclSpf += nextFrequentySPFName;
+                            referencePatternScoreExclSpf += referencePatternScoreTerm;
                             surroundingSPFIncluded++;
                         }
                         else
                         {
                             nrOfSeriousSurrSpf++;
                         }
-                        referencePatternScoreInclSpf += nextFrequentySPFName;
+                        referencePatternScoreInclSpf += referencePatternScoreTerm;
                         sumSurroundingSPF++;
                     }
                 }
@@ -692,7 +692,7 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.VariablePositionCalculateQual
                 referencePeakPatternLimits.Value2 *= parameters.SurroundingScoreInDelFactor;
             }
 
-            int minNrToOmitWarning = (int)Math.Max(parameters.NumberOfSpfForOverallWarning - 1, Math.Min((int)Math.Floor((double)refPeakCounterInclSpf / 2.0), parameters.NumberOfSpfForOverallWarning));
+            int minNrToOmitWarning = (int)Math.Max(parameters.NumberOfSpfForOverallWarning - 1, Math.Min(refPeakCounterInclSpf / 2, parameters.NumberOfSpfForOverallWarning));
             if (spfCounter >= minNrToOmitWarning)
             {
                 return AddWarningAtPosition(polyOfTheRegion.AnalysisResult.Quality, referencePatternScoreInclSpf, referencePeakPatternLimits, checkMessage, failMessage,
