@@ -47,13 +47,13 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps
 		/// </returns> 
 		public bool Validate(TheoreticalHistogram theoreticalHistogram, out ConstraintResult result)
 		{
-			List<SequenceArea> notInPhaseAreas = new List<SequenceArea>();
+			List<SequenceArea> tooLongAreas = new List<SequenceArea>();
 			int dispensationLength = theoreticalHistogram.Length;
 
 			if(dispensationLength > m_maximalDispOrderLength)
 			{
-				notInPhaseAreas.Add(new SequenceArea(m_maximalDispOrderLength, (dispensationLength - m_maximalDispOrderLength)));				
-				result = new ConstraintWarning(AnalysisWarningMessages.LongDispOrderWarning + " (" + dispensationLength + " bases).", notInPhaseAreas);
+				tooLongAreas.Add(new SequenceArea(m_maximalDispOrderLength, (dispensationLength - m_maximalDispOrderLength)));				
+				result = new ConstraintWarning(AnalysisWarningMessages.LongDispOrderWarning + " (" + dispensationLength + " bases).", tooLongAreas);
 
 				return false;
 			}

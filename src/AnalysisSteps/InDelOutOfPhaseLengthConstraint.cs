@@ -18,7 +18,7 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps
 
     public bool Validate(TheoreticalHistogram theoreticalHistogram, out ConstraintResult result)
     {
-      List<SequenceArea> indexerList = new List<SequenceArea>();
+      List<SequenceArea> longInDelStretches = new List<SequenceArea>();
       int nrOfVariableDispensations;
       foreach (SequenceRegion region in theoreticalHistogram.Regions)
       {
@@ -28,13 +28,13 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps
           foreach (SequenceDispensation dis in region)
             if (!dis.IsConstantPeak()) nrOfVariableDispensations++;
           if (nrOfVariableDispensations > m_maxNrOfVariableDispensations)
-            indexerList.Add(new SequenceArea(region.GetDispensationStartPosition(), region.Length));
+            longInDelStretches.Add(new SequenceArea(region.GetDispensationStartPosition(), region.Length));
         }
       }
 
-      if (indexerList.Count > 0)
+      if (longInDelStretches.Count > 0)
       {
-        result = new ConstraintWarning(AnalysisWarningMessages.LongInDelOutOfPhaseStretch, indexerList);
+        result = new ConstraintWarning(AnalysisWarningMessages.LongInDelOutOfPhaseStretch, longInDelStretches);
         return false;
       }
 

@@ -42,7 +42,7 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.CompensateTheoreticalHistogra
             TheoreticalHistogram compensatedTheoreticalHistogram = theoreticalHistogram.Clone() as TheoreticalHistogram;
             double[] sikH = parameters.NonspecificSignalSubtraction != null ? parameters.NonspecificSignalSubtraction : new double[theoreticalHistogram.Length];
 
-            int variableRegionsCounter = 0;
+            int dispensationIndex = 0;
 
             //for Q (all values of q) in the theoretical histogram
             foreach (SequenceRegion r in (compensatedTheoreticalHistogram.Regions)) //Q
@@ -61,9 +61,9 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.CompensateTheoreticalHistogra
                         //calculate Iwork(Q,k,H) and set it for the alternative
                         multiplicity = r.TheoreticalAlternatives[historgramCounter].GetIntensity(k);
 
-                        if (variableRegionsCounter < sikH.Length)
+                        if (dispensationIndex < sikH.Length)
                         {
-                            sik = sikH[variableRegionsCounter];
+                            sik = sikH[dispensationIndex];
                         }
 
                         double multiplicityWithSignalSubstration = multiplicity + sik;
@@ -80,7 +80,7 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.CompensateTheoreticalHistogra
                         r.TheoreticalAlternatives[historgramCounter].SetNonSpecificSignalSubstraction(k, sik);
                     }
 
-                    variableRegionsCounter++;
+                    dispensationIndex++;
                 }
             }
 

@@ -44,7 +44,6 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.ParseSequence
     {
       if (parameters.AnalyzePolymorphismIndexes != null)
       {
-        int nrOfSequences = parsedSequenceToAnalyze.Count;
         int highlightedPolyIndex = -1;
 
         int i = 0;

@@ -88,7 +88,7 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.PeakStatistics
 						double intensity = signalValues.GetDispensation(i) == 'A'
 							? signalValues[i] * parameters.APeakAdjustmentFactor
 							: signalValues[i];
-						string quality = parameters.RunName;
+						string runName = parameters.RunName;
 						int wellNr = parameters.WellNr;
 						string position = i.ToString();
 						string baseToNormalize = idealTheoreticalHistogram[i].Dispensation.ToString();
@@ -96,7 +96,7 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.PeakStatistics
 
 						double normalizedIntensity = intensity / (averageIntensity / (baseBeforeCorrection.Length - 1));
 
-						sw.WriteLine(quality + ";" + wellNr + ";" + position + ";" +
+						sw.WriteLine(runName + ";" + wellNr + ";" + position + ";" +
 							idealIntensity + ";" + baseToNormalize + ";" + baseInPosition + ";" +
 							normalizedIntensity + ";" + totalQuality);
 					}
@@ -131,13 +131,13 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.PeakStatistics
 							idealTheoreticalHistogram[i].GetIdealIntensity() == 1 &&
 							idealTheoreticalHistogram[i + 1].GetIdealIntensity() == 1 )
 				{
-					string quality = parameters.RunName;
+					string runName = parameters.RunName;
 					int wellNr = parameters.WellNr;
 					string position = i.ToString();
 					string baseToNormalize = idealTheoreticalHistogram[i].Dispensation.ToString() + idealTheoreticalHistogram[i + 1].Dispensation.ToString();
 					double normalizedIntensity = signalValues[i] / signalValues[i + 1];
 
-					sw.WriteLine(quality + ";" + wellNr + ";" + position + ";" +
+					sw.WriteLine(runName + ";" + wellNr + ";" + position + ";" +
 						baseToNormalize + ";" + normalizedIntensity + ";" + totalQuality);
 				}
 			}
