@@ -27,7 +27,6 @@ namespace Sellezo.PyroSmart.Analysis.Tests
             var quality = new VariablePositionCalculateQualityParameters(application);
             Assert.Equal(new ValuePair<double, double>(10, 6), quality.TemplateSNDeviationLimits);
             Assert.Equal(new ValuePair<double, double>(0.03, 0.10), quality.ReferencePeakPatternLimits);
-            Assert.Equal(new ValuePair<double, double>(0.1, 0.2), quality.InitialBaselineDriftLimits);
         }
 
         [Fact]

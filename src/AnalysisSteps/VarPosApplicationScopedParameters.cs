@@ -669,30 +669,6 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps
         }
     }
 
-    // Initial baseline drift, relative to the norm amplitude, giving a warning.
-    [SettingsSerializeAs(SettingsSerializeAs.Xml)]
-    [DefaultSettingValue("<double>0.1</double>")]
-    [ApplicationScopedSetting]
-    public double InitialBaselineDriftCheckLimit
-    {
-        get
-        {
-            return ((double)(this["InitialBaselineDriftCheckLimit"]));
-        }
-    }
-
-    // Initial baseline drift, relative to the norm amplitude, failing the analysis.
-    [SettingsSerializeAs(SettingsSerializeAs.Xml)]
-    [DefaultSettingValue("<double>0.2</double>")]
-    [ApplicationScopedSetting]
-    public double InitialBaselineDriftFailLimit
-    {
-        get
-        {
-            return ((double)(this["InitialBaselineDriftFailLimit"]));
-        }
-    }
-
     // Baseline drift over a variable region, relative to the norm amplitude, giving a warning.
     [SettingsSerializeAs(SettingsSerializeAs.Xml)]
     [DefaultSettingValue("<double>0.1</double>")]
@@ -853,11 +829,6 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps
     public ValuePair<double, double> MissingPeaksInCycleLimits
     {
         get { return new ValuePair<double, double>(MissingPeaksInCycleCheckLimit, MissingPeaksInCycleFailLimit); }
-    }
-
-    public ValuePair<double, double> InitialBaselineDriftLimits
-    {
-        get { return new ValuePair<double, double>(InitialBaselineDriftCheckLimit, InitialBaselineDriftFailLimit); }
     }
 
     public ValuePair<double, double> OverallBaselineDriftLimits

@@ -14,7 +14,6 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.CalculateQuality
         ValuePair<double, double> MeanPeakWidthLimits { get; }
         ValuePair<double, double> DispensationErrorLimits { get; }
         ValuePair<double, double> MissingPeaksInCycleLimits { get; }
-        ValuePair<double, double> InitialBaselineDriftLimits { get; }
         ValuePair<double, double> OverallBaselineDriftLimits { get; }
         ValuePair<double, double> RluCutoffLimits { get; }
         bool IgnoreHighPreSequencingSignal { get; }

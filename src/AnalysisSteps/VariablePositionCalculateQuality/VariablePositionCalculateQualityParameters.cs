@@ -65,7 +65,6 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.VariablePositionCalculateQual
       m_meanPeakWidthLimits = defaultValues.MeanPeakWidthLimits;
       m_dispensationErrorLimits = defaultValues.DispensationErrorLimits;
       m_missingPeaksInCycleLimits = defaultValues.MissingPeaksInCycleLimits;
-      m_initialBaselineDriftLimits = defaultValues.InitialBaselineDriftLimits;
       m_overallBaselineDriftLimits = defaultValues.OverallBaselineDriftLimits;
 
       m_ignoreHighPreSequencingSignal = defaultValues.IgnoreHighPreSequencingSignal;
