@@ -1,3 +1,6 @@
+using System;
+using System.Reflection;
+using System.Threading;
 using Sellezo.PyroSmart.Analysis.AnalysisSteps;
 using Sellezo.PyroSmart.Analysis.AnalysisSteps.CompensateTheoreticalHistogram;
 using Sellezo.PyroSmart.Analysis.AnalysisSteps.ComputeScaleAndDropOff;
@@ -38,6 +41,37 @@ namespace Sellezo.PyroSmart.Analysis.Tests
             Assert.Equal(1.93, compensate.Compress(2), 6);
             Assert.Equal(2.79, polymorphism.Compress(3), 6);
             Assert.Equal(4.3 + (860 - 4.3) / 995, compensate.Compress(6), 6);
+
+            // Without a provider both steps compress by the built-in curve.
+            Assert.Equal(1.93, new CompensateTheoreticalHistogramParameters(null).Compress(2), 6);
+            Assert.Equal(2.79, new PolymorphismCalculationParameters(null).Compress(3), 6);
+        }
+
+        /// <summary>
+        /// A reader that waited for the lock while another thread created the settings must release the lock.
+        /// </summary>
+        [Fact]
+        public void SettingsValueReleasesItsLockWhenAnotherThreadCreatedItFirst()
+        {
+            var type = typeof(VarPosUserScopedDispensationSpecificParameters);
+            FieldInfo value = type.GetField("_value", BindingFlags.NonPublic | BindingFlags.Static);
+            object syncObject = type.GetField("_syncObject", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            object created = VarPosUserScopedDispensationSpecificParameters.Value;
+            var reader = new Thread(() => GC.KeepAlive(VarPosUserScopedDispensationSpecificParameters.Value));
+            lock (syncObject)
+            {
+                value.SetValue(null, null);
+                reader.Start();
+                while (reader.ThreadState != ThreadState.WaitSleepJoin)
+                {
+                    Thread.Sleep(1);
+                }
+                value.SetValue(null, created);
+            }
+            reader.Join();
+
+            Assert.True(Monitor.TryEnter(syncObject, 1000));
+            Monitor.Exit(syncObject);
         }
     }
 }

@@ -14,8 +14,8 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.CompensateTheoreticalHistogra
             if (defaultParameters != null)
             {
                 m_aPeakAdjustmentFactor = defaultParameters.APeakReductionFactor;
-                FillCompressionCurves(defaultParameters.CompressionCurves);
             }
+            FillCompressionCurves(defaultParameters != null ? defaultParameters.CompressionCurves : null);
         }
 
         private void FillCompressionCurves(List<KeyValuePair<int, double>> defaultValues)

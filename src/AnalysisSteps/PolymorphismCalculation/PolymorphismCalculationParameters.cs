@@ -27,8 +27,8 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.PolymorphismCalculation
         m_insufficientDataWarningPercentage = defaultParameters.InsufficientDataWarningPercentage;
         m_peakDetectionLimit = defaultParameters.PeakDetectionLimit;
         m_analyzableTemplateSNLimit = defaultParameters.AnalyzableTemplateSNLimit;
-        FillCompressionCurves(defaultParameters.CompressionCurves);
       }
+      FillCompressionCurves(defaultParameters != null ? defaultParameters.CompressionCurves : null);
     }
 
     private void FillCompressionCurves(List<KeyValuePair<int, double>> defaultValues)
