@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Sellezo.PyroSmart.Analysis.AnalysisSteps;
@@ -51,6 +52,15 @@ namespace Sellezo.PyroSmart.Analysis.Tests
             {
                 Assert.StartsWith(AnalysisWarningMessages.ResourceManager.GetString(message), Assert.Single(quality.Warnings).Message);
             }
+        }
+
+        [Fact]
+        public void MissingAnalyzedHistogramIsNamed()
+        {
+            var well = new TestWell(Snp, SnpOrder, new double[SnpOrder.Length], 1);
+
+            var error = Assert.Throws<ArgumentNullException>(() => new VariablePositionCalculateQualityInData(well, null, well, well, null, null));
+            Assert.Equal("analyzedTheoreticalHistogram", error.ParamName);
         }
 
         /// <summary>

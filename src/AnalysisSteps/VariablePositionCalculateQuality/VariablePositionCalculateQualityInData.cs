@@ -37,7 +37,7 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.VariablePositionCalculateQual
         /// </param>
         public VariablePositionCalculateQualityInData(IRunDataProvider analysisInData, TheoreticalHistogram analyzedTheoreticalHistogram, IFilteredPyrogramProvider filteredPyrogram,
             IPeakPropertiesProvider peakProperties, ComputeScaleAndDropOffResult computeScaleAndDropOffResult, DetermineUseOfPeaksResult determineUseOfPeaksResult)
-            : base(analysisInData, filteredPyrogram, peakProperties, analyzedTheoreticalHistogram.TemplateScaleFactor)
+            : base(analysisInData, filteredPyrogram, peakProperties, analyzedTheoreticalHistogram == null ? 0 : analyzedTheoreticalHistogram.TemplateScaleFactor)
         {
 
             if (analyzedTheoreticalHistogram == null) throw new ArgumentNullException("analyzedTheoreticalHistogram");
