@@ -175,14 +175,14 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.ComputeScaleAndDropOff
             double resultQualityOfRegression;
             Structures.TheoreticalHistogram theoreticalHistogramResult;
 
-            NativeMethods.MatlabComputeScaleAndDropOffInitialize();
-
             Structures.TheoreticalHistogram theoreticalHistogramInput = (Structures.TheoreticalHistogram)theoreticalHistogram.Clone();
 
             VerifyInData(dispensationOrder, usedAsScalePeaks, theoreticalValues, measuredValues, measuredPeakSums, theoreticalPeakSums, peakSumIndexes);
 
             if (dispensationOrder.Length > 0 && usedAsScalePeaks.Length > 0)
             {
+                NativeMethods.MatlabComputeScaleAndDropOffInitialize();
+
                 try
                 {
                     vectorTheoreticalValues = CMatlabWrapper.DoubleArrayToMxVector(theoreticalValues);
