@@ -32,6 +32,7 @@ namespace Sellezo.PyroSmart.Analysis.Tests
             Assert.StartsWith("run;7;0;AC;", Assert.Single(singlePeakRows));
             var homopolymerRows = File.ReadAllLines(Path.Combine(folder, "homopolymerStatistics.txt"));
             Assert.Equal(new[] { "1", "3", "5" }, homopolymerRows.Select(row => row.Split(';')[2]));
+            Assert.StartsWith("run;7;1;1;C;A-AG;", homopolymerRows[0]);
             Assert.StartsWith("run;7;5;2;T;GA-C;", homopolymerRows[2]);
         }
     }

@@ -59,7 +59,7 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.PeakStatistics
 
 				if (plusHasAPosition[i] == true || idealIntensity > 1)
 				{
-					for (int j = i - 1; j > 0 && j >= i - 3; j--)
+					for (int j = i - 1; j >= 0 && j >= i - 3; j--)
 					{
 						if (idealTheoreticalHistogram[j].GetIdealIntensity() == 1)
 						{
