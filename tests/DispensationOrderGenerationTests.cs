@@ -3,6 +3,7 @@ using Sellezo.PyroSmart.Analysis.AnalysisSteps;
 using Sellezo.PyroSmart.Analysis.AnalysisSteps.DispensationOrderGeneration;
 using Sellezo.PyroSmart.Analysis.AnalysisSteps.Properties;
 using Sellezo.PyroSmart.Analysis.Structures;
+using Sellezo.PyroSmart.Exceptions;
 using Xunit;
 
 namespace Sellezo.PyroSmart.Analysis.Tests
@@ -92,9 +93,12 @@ namespace Sellezo.PyroSmart.Analysis.Tests
         {
             var alleles = Enumerable.Range(1, Parameters.MaxNrOfOutOfPhaseAlleles + 1).Select(n => new string('T', n) + "G");
 
-            var result = Generate(new Sequence("ACG[" + string.Join("/", alleles) + "]CAGTCA"));
+            string text = "ACG[" + string.Join("/", alleles) + "]CAGTCA";
+            var result = Generate(new Sequence(text));
 
             Assert.Contains(AnalysisWarningMessages.OutOfPhaseDispOrderError, result.DispensationGeneretionMessages);
+            var error = Assert.Throws<DispensationOrderException>(() => new VariablePositionDispensationOrderGenerationAnalysis().GenerateDispOrder(text, Parameters));
+            Assert.Equal(AnalysisWarningMessages.OutOfPhaseDispOrderError, error.Message);
         }
 
         [Theory]

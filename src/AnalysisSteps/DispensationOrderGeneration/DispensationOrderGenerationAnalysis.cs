@@ -204,7 +204,12 @@ namespace Sellezo.PyroSmart.Analysis.AnalysisSteps.DispensationOrderGeneration
         public virtual string GenerateDispOrder(string sequence, DispensationOrderGenerationParameters parameters)
         {
             List<string> messages;
-            return GenerateDispOrder(new Sequence(sequence), out messages, parameters);
+            string dispensationOrder = GenerateDispOrder(new Sequence(sequence), out messages, parameters);
+            if (messages.Count > 0)
+            {
+                throw new DispensationOrderException(messages[0]);
+            }
+            return dispensationOrder;
         }
 
         /// <summary>
